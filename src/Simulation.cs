@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Simulation : MonoBehaviour
+{
+	public static Simulation instance;
+	
+	public int day;
+	public SunLight SunLight;
+	
+	void Start()
+	{
+		instance = (Simulation)this;
+	}
+}
