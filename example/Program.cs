@@ -63,7 +63,7 @@ static class Program
 			PirateStats s = crew[ia].STATS;
 			if (!s.VISITOR) continue;
 			string skills = string.Join(", ", s.SKILLS.Select(kv => $"{kv.Key} {kv.Value}"));
-			string weapon = s.EQUIP1 == null ? "none" : $"type {s.EQUIP1.TYPE}{(s.EQUIP1.MELEE ? " melee" : "")}";
+			string weapon = s.EQUIP1 == null ? "none" : $"type {s.EQUIP1.TYPE}{(s.EQUIP1.MELEE ? " (melee)" : "")}";
 			Console.WriteLine($"  {s.NAME,-9} type {s.TYPE,2} team {s.TEAM} level {s.LEVEL,3} group {s.GROUP,2} animal {s.ANIMAL} gravity {crew[ia].prefab.rigidbody.useGravity,-5} skills [{skills}] weapon {weapon} melee {s.MELEE}");
 		}
 	}
