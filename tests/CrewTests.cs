@@ -93,12 +93,11 @@ public class CrewTests
 		bool more = false;
 		for (int seed = 0; seed < 20 && !more; seed++)
 		{
-			Random.seed = seed;
-			ExampleScene.Build("海盗", 1, 0);
+			Encounter.Create("海盗", 1, 0, seed);
 			Engine.instance.OurShipDATA.AddCrew("Mate", 0, 1, new Vector3(), false);
-			ShipLibrary.instance.SHIP_ENCOUNTER_ID = 0;
+			int before = Encounter.Visitors().Count;
 			ShipLibrary.instance.CreateShip(0);
-			more = Encounter.Visitors().Count == 2;
+			more = Encounter.Visitors().Count - before == 2;
 		}
 		Assert.True(more);
 	}
