@@ -258,7 +258,7 @@ public class ShipLibrary : MonoBehaviour
 										
 					 
 					
-					if(Tile==3 || Tile == 47 || Tile == 2 || Tile == 69 || Tile == 70 || Tile == 79 || Tile == 80 || Tile == 81 || Tile == 82 || Tile == 83 || Tile == 84)
+					if(Tile==3 || Tile == 47 || Tile == 2 || Tile == 69 || Tile == 70 || Tile == 78 || Tile == 79 || Tile == 80 || Tile == 81 || Tile == 82 || Tile == 83 || Tile == 84)
 					if (ij - 2 > depthofwall && ij + 2 < widthofwall)
 					{
 						if (ia < 2 || Mathf.Abs(cannon_proper_y[cannon_proper_y.Count-1] - ij) > 2)

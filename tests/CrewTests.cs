@@ -32,11 +32,14 @@ public class CrewTests
 	[InlineData("教团", -1, 23, 2, 3)]
 	public void FactionCrewTakesItsTypeBonusAndTeamByRelation(string crew_name, int relation, int type, int team, int bonus)
 	{
-		Encounter.Create(crew_name, 2, relation);
+		Encounter.Create(crew_name, 3, relation);
 
 		var crew = Encounter.Visitors();
-		Assert.Contains(crew.Count, new[] { 2 + bonus, 4 + bonus });
+		Assert.Contains(crew.Count, new[] { 3 + bonus, 6 + bonus });
 		Assert.All(crew, s => Assert.Equal((type, team), (s.TYPE, s.TEAM)));
+		// The crew stand between the walls as well as on the deck.
+		BetterList<Pirate> aboard = Engine.instance.OurShipDATA.Crew;
+		Assert.True(Enumerable.Range(1, aboard.size - 1).Select(ia => aboard[ia].prefab.transform.position.y).Distinct().Count() > 1);
 	}
 
 	[Fact]
