@@ -20,7 +20,7 @@ public class Engine : MonoBehaviour
 	
 	void Start()
 	{
-		instance = (Engine)this;
+		instance = this;
 	}
 	
 	internal GameObject ConstructTile(Vector3 pos, int tile, bool grow, bool ship)

@@ -15,6 +15,6 @@ public class IslandGenerator : MonoBehaviour
 	
 	void Start()
 	{
-		instance = (IslandGenerator)this;
+		instance = this;
 	}
 }

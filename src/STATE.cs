@@ -17,6 +17,6 @@ public class STATE : MonoBehaviour
 	
 	void Start()
 	{
-		instance = (STATE)this;
+		instance = this;
 	}
 }

@@ -14,7 +14,7 @@ public class ShipLibrary : MonoBehaviour
 	
 	void Start()
 	{ 
-		instance = (ShipLibrary)this;
+		instance = this;
 	}
 	
 	void FixedUpdate()
@@ -31,7 +31,7 @@ public class ShipLibrary : MonoBehaviour
     
     internal void CreateShip(int special_index)
 	{ 
-	    Simulation.instance.SunLight.ShadowLayer+=(int)Engine.instance.villagelayermask;
+	    Simulation.instance.SunLight.ShadowLayer+=Engine.instance.villagelayermask;
 	    
 	    
 		for(int ia=0;ia<ITEMS.Count;ia++)

@@ -9,6 +9,6 @@ public class Simulation : MonoBehaviour
 	
 	void Start()
 	{
-		instance = (Simulation)this;
+		instance = this;
 	}
 }
