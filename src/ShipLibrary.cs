@@ -49,24 +49,24 @@ public class ShipLibrary : MonoBehaviour
 		{
 			dif = 5 + special;
 		}
-		int dfg=dif*Random.Range(1,3); 
+		int crew_count=dif*Random.Range(1,3); 
 		if(dif==1 && Simulation.instance.day <= 2 && Engine.instance.OurShipDATA.SIM_LOGIC.GetCrewSize() == 1)
 		{
-			dfg = 1;
+			crew_count = 1;
 		}
 		if (special >= 0)
 		{
-			dfg = dif * 1;
+			crew_count = dif * 1;
 		}
 		
 		
 		List<Vector3> POSITION=new List<Vector3>();
 		List<Vector3> TOP_POSITION=new List<Vector3>();
-		List<int> mkl=new List<int>();
+		List<int> decoration_tiles=new List<int>();
 		
-		mkl.Add(19); 
-		mkl.Add(20);
-		mkl.Add(21);
+		decoration_tiles.Add(19); 
+		decoration_tiles.Add(20);
+		decoration_tiles.Add(21);
 		 
 		int Width = 1;
 		int height = 0;
@@ -83,7 +83,7 @@ public class ShipLibrary : MonoBehaviour
 			height = -1;
 		}
 		
-		int DY = Random.Range(0, 2);
+		int neutral_type = Random.Range(0, 2);
 		
 		Vector3 pos = new Vector3();
 		GameObject NEWOB = null;
@@ -103,14 +103,14 @@ public class ShipLibrary : MonoBehaviour
 			
 			int Layer_Amount = 1 + dif + height;
 			//CABINS
-			int thy = -999;
-			int cycydiv = 0;
+			int last_port_x = -999;
+			int hatch_x = 0;
 			for (int ia = 0; ia < Layer_Amount; ia++)
 			{
 				int widthofwall = 2 + dif + ia + Width;
 				int depthofwall = 0 - ia;				
 				
-				thy = 999;
+				last_port_x = 999;
 				//Gathering postion for cabins
 				if (ia + 2 == Layer_Amount
 					|| ia + 5 == Layer_Amount
@@ -119,8 +119,8 @@ public class ShipLibrary : MonoBehaviour
 					|| ia + 14 == Layer_Amount
 					) 
 				{
-					cycydiv = Random.Range(depthofwall + ia, widthofwall - ia);
-					cannon_proper_y.Add(cycydiv); 
+					hatch_x = Random.Range(depthofwall + ia, widthofwall - ia);
+					cannon_proper_y.Add(hatch_x); 
 					cannon_proper_z.Add(ia);
 				}
 				
@@ -179,9 +179,9 @@ public class ShipLibrary : MonoBehaviour
 						{
 							if (Random.Range(1, 5) == 3
 								&& Mathf.Abs(cannon_proper_y[cannon_proper_y.Count - 1] - ij) > 2 
-								&& Mathf.Abs(thy-ij) > 1)
+								&& Mathf.Abs(last_port_x-ij) > 1)
 							{
-								thy = ij; 
+								last_port_x = ij; 
 								Tile = 47;  
 								used_cannon_pos.Add(ij + "_" + ia);
 								
@@ -197,7 +197,7 @@ public class ShipLibrary : MonoBehaviour
 					{
 						if (ia - 2 > 0)
 						{
-							if (Mathf.Abs(cycydiv - ij) > 1)
+							if (Mathf.Abs(hatch_x - ij) > 1)
 							{
 								Tile = 1;
 							}
@@ -268,7 +268,7 @@ public class ShipLibrary : MonoBehaviour
 						if (ia < 4)
 						{
 							TOP_POSITION.Add(pos);
-							if (STATE.instance.SHIPS[instance.SHIP_ENCOUNTER_ID].crew_name.Contains("中立") && DY == 0)
+							if (STATE.instance.SHIPS[instance.SHIP_ENCOUNTER_ID].crew_name.Contains("中立") && neutral_type == 0)
 							{
 								if (Random.Range(0, 2) == 1)
 								{
@@ -281,7 +281,7 @@ public class ShipLibrary : MonoBehaviour
                             if (Random.Range(0, 4) == 2)
 							{
 								pos = pos + new Vector3(0, 0, -1);
-								NEWOB = Engine.instance.ConstructTile(pos, mkl[Random.Range(0, mkl.Count)], false, true);
+								NEWOB = Engine.instance.ConstructTile(pos, decoration_tiles[Random.Range(0, decoration_tiles.Count)], false, true);
 								ProcessTile(NEWOB, newShip, Tile, pos);
 							}
 						}
@@ -301,24 +301,24 @@ public class ShipLibrary : MonoBehaviour
 					//Create wall
 					for (int jz = 0; jz < numallowed; jz++)
 					{
-						int ff = 0;
+						int hatches_near = 0;
 						pos = new Vector3(Random.Range(depthofwall + 3, widthofwall - 3), ia - 7, 0);
 
 						for (int jx = cannon_proper_y.Count- 1; jx < cannon_proper_y.Count; jx++)
 						{
 							if (Mathf.Abs(cannon_proper_y[jx] - pos.x) < 6)
 							{
-								ff++;
+								hatches_near++;
 							}
 						}
-						if (Mathf.Abs(closest_y - pos.x) > 4 & ff == 0)
+						if (Mathf.Abs(closest_y - pos.x) > 4 & hatches_near == 0)
 						{
 							closest_y = (int)pos.x;
 							int Tile = 7;
-							int cf=Random.Range(8,11);
-							for (int gt = 0; gt < cf; gt++)
+							int column_height=Random.Range(8,11);
+							for (int gt = 0; gt < column_height; gt++)
 							{
-								if (gt + 1 == cf)
+								if (gt + 1 == column_height)
 								{
 									Tile = 16;
 									pos = new Vector3(closest_y, ia - 7+gt, -1);
@@ -349,22 +349,22 @@ public class ShipLibrary : MonoBehaviour
 					//Create wall
 					for (int jz = 0; jz < numallowed; jz++)
 					{
-						int ff = 0;
+						int hatches_near = 0;
 						pos = new Vector3(Random.Range(depthofwall + 2, widthofwall - 2), ia - 7, 0);
 
 						for (int jx = cannon_proper_y.Count- 1; jx < cannon_proper_y.Count; jx++)
 						{
 							if (Mathf.Abs(cannon_proper_y[jx] - pos.x) < 2)
 							{
-								ff++;
+								hatches_near++;
 							}
 						}
-						if (Mathf.Abs(closest_y - pos.x) > 1 & ff == 0)
+						if (Mathf.Abs(closest_y - pos.x) > 1 & hatches_near == 0)
 						{
 							closest_y = (int)pos.x;
 							int Til = 46;
-							int cf = 1;
-							for (int gt = 0; gt < cf; gt++)
+							int column_height = 1;
+							for (int gt = 0; gt < column_height; gt++)
 							{
 								pos = new Vector3(closest_y, ia - 7 + gt, -1);
 								NEWOB = Engine.instance.ConstructTile(pos, Til, false, true);
@@ -379,19 +379,19 @@ public class ShipLibrary : MonoBehaviour
 				if(Cannon_Walls_Added>0)
 				{
 					int lampTile=15;
-					int tyu=Random.Range(2,7);
-					for (int ee = 0; ee < tyu; ee++)
+					int lamp_count=Random.Range(2,7);
+					for (int ee = 0; ee < lamp_count; ee++)
 					{
-						int fff=10;
-						while(fff>0)
-						{fff--;
+						int tries=10;
+						while(tries>0)
+						{tries--;
 						
 							pos=POSITION[Random.Range(0,POSITION.Count)]; 
 							if(HasBlockTileOnSpot(newShip,pos+new Vector3(0,-1,0)))
 							{ 
 								TOP_POSITION.Remove(pos);
 								POSITION.Remove(pos);
-								fff=-10;
+								tries=-10;
 								
 								pos=new Vector3(pos.x,pos.y,-2);
 								NEWOB = Engine.instance.ConstructTile(pos, lampTile, false, true);
@@ -404,14 +404,14 @@ public class ShipLibrary : MonoBehaviour
             
 						        
             //Loose cannons
-			int yu = 999;
+			int last_cannon_x = 999;
 			if (Layer_Amount > 4)
 				for (int df = 0; df < cannon_proper_y.Count; df++)
 				{
 					for (int ia = 0; ia < Layer_Amount; ia++)
 					{
 						//Create wall
-						yu = 999;
+						last_cannon_x = 999;
 						int widthofwall = 2 + dif + ia + Width;
 						int depthofwall = 0 - ia;
 						for (int ij = depthofwall; ij < widthofwall; ij++)
@@ -435,7 +435,7 @@ public class ShipLibrary : MonoBehaviour
 							if (cannon_proper_z[df] - 1 == ia
 								&& Mathf.Abs(cannon_proper_y[df] - ij) > 1
 								&& ia > 0
-								&& Mathf.Abs(yu - ij) > 3
+								&& Mathf.Abs(last_cannon_x - ij) > 3
 								&& Mathf.Abs(cannon_proper_y[df] - ij) > 1
 								&& !used_cannon_pos.Contains(ij + "_" + ia)
 								)
@@ -444,7 +444,7 @@ public class ShipLibrary : MonoBehaviour
 								if(!HasBlockTileOnSpot(newShip,pos))
 								{
 								used_cannon_pos.Add(ij + "_" + ia);
-								yu = ij;
+								last_cannon_x = ij;
 								int Tile = 6;
 								NEWOB = Engine.instance.ConstructTile(pos, Tile, false, true);
 								ProcessTile(NEWOB, newShip, Tile, pos);}
@@ -482,25 +482,25 @@ public class ShipLibrary : MonoBehaviour
 		//POPULATE NOW
 		if (STATE.instance.SHIPS[instance.SHIP_ENCOUNTER_ID].crew_name.Contains("帝国"))
 		{
-			dfg += 1;
+			crew_count += 1;
 		}
 		if (STATE.instance.SHIPS[instance.SHIP_ENCOUNTER_ID].crew_name.Contains("王国"))
 		{
-			dfg += 2;
+			crew_count += 2;
 		}
 		if (STATE.instance.SHIPS[instance.SHIP_ENCOUNTER_ID].crew_name.Contains("共和国"))
 		{
-			dfg += 1;
+			crew_count += 1;
 		}
 		if (STATE.instance.SHIPS[instance.SHIP_ENCOUNTER_ID].crew_name.Contains("教团"))
 		{
-			dfg += 3;
+			crew_count += 3;
 		}
-		for (int ia = 0; ia < dfg; ia++)
+		for (int ia = 0; ia < crew_count; ia++)
 		{
 			Vector3 BOB = POSITION[Random.Range(0, POSITION.Count)];
-			float OFFY = -2+Engine.instance.OurShipDATA.Crew.size/1000f;
-			BOB = new Vector3(BOB.x, BOB.y + 2, OFFY);
+			float crew_z = -2+Engine.instance.OurShipDATA.Crew.size/1000f;
+			BOB = new Vector3(BOB.x, BOB.y + 2, crew_z);
 			
 			if (STATE.instance.SHIPS[instance.SHIP_ENCOUNTER_ID].crew_name.Contains("帝国"))
 			{
@@ -566,7 +566,7 @@ public class ShipLibrary : MonoBehaviour
 			{
 				Pirate LASTNEWPIR = Engine.instance.OurShipDATA.AddCrew(Engine.instance.LIBRARY.GenerateRandomName(), 0, 1, BOB, true, dif * dif + Random.Range(-2,4));
 				LASTNEWPIR.prefab.transform.parent = newShip.transform;
-				if (DY == 0)
+				if (neutral_type == 0)
 				{
 					LASTNEWPIR.STATS.AddSkill("FISHING", 10);
 					LASTNEWPIR.STATS.EQUIP1 = Engine.instance.Equips.GenerateWeapon(true, 0, 0, 16);
@@ -587,13 +587,13 @@ public class ShipLibrary : MonoBehaviour
 		}
 		last_ship_name = STATE.instance.SHIPS[instance.SHIP_ENCOUNTER_ID].crew_name ;
 		
-		if (DY == 1 && STATE.instance.SHIPS[instance.SHIP_ENCOUNTER_ID].crew_name.Contains("中立"))
+		if (neutral_type == 1 && STATE.instance.SHIPS[instance.SHIP_ENCOUNTER_ID].crew_name.Contains("中立"))
 		{
-			for (int ia = 0; ia < 1 + dfg / 2; ia++)
+			for (int ia = 0; ia < 1 + crew_count / 2; ia++)
 			{
 				Vector3 BOB = POSITION[Random.Range(0, POSITION.Count)];
-				float OFFY = -2 + Engine.instance.OurShipDATA.Crew.size / 1000f;
-				BOB = new Vector3(BOB.x, BOB.y + 2, OFFY);
+				float crew_z = -2 + Engine.instance.OurShipDATA.Crew.size / 1000f;
+				BOB = new Vector3(BOB.x, BOB.y + 2, crew_z);
 				
 				Pirate LASTNEWPIR = Engine.instance.OurShipDATA.AddCrew("Goods", 11, 2, BOB, true);
 				LASTNEWPIR.STATS.GROUP = 13;
@@ -606,37 +606,37 @@ public class ShipLibrary : MonoBehaviour
 		if (special >= 0)
 		{
 			Vector3 BOB = POSITION[Random.Range(0, POSITION.Count)];
-			float OFFY = -2+Engine.instance.OurShipDATA.Crew.size/1000f;
-			BOB = new Vector3(BOB.x, BOB.y + 2, OFFY);
+			float crew_z = -2+Engine.instance.OurShipDATA.Crew.size/1000f;
+			BOB = new Vector3(BOB.x, BOB.y + 2, crew_z);
 			Pirate LASTNEWPIR = Engine.instance.OurShipDATA.AddCrew(Engine.instance.LIBRARY.GenerateRandomName(), 5, 2, BOB, true,20+10*special);
 			LASTNEWPIR.prefab.transform.parent = newShip.transform;
 		}
 		
 		//Top Circ Lights
-		int dfr = Random.Range(1, 3);
+		int light_count = Random.Range(1, 3);
 		if (dif <= 2)
 		{
-			dfr = Random.Range(0, 2);
+			light_count = Random.Range(0, 2);
 		}
 		if (STATE.instance.SHIPS[instance.SHIP_ENCOUNTER_ID].crew_name.Contains("中立"))
 		{
-			dfr = 0;
+			light_count = 0;
 		}
-		for (int ia = 0; ia < dfr; ia++)
+		for (int ia = 0; ia < light_count; ia++)
 		{
 			Vector3 BOB = TOP_POSITION[Random.Range(0, TOP_POSITION.Count)];
-			int gf = 20;
-			while (!HasBlockTileOnSpot(newShip,BOB + new Vector3(0, -1, 0)) && gf > 0)
+			int tries = 20;
+			while (!HasBlockTileOnSpot(newShip,BOB + new Vector3(0, -1, 0)) && tries > 0)
 			{
 				BOB = TOP_POSITION[Random.Range(0, TOP_POSITION.Count)];
-				gf--;
+				tries--;
 			}
-			if (gf > 0)
+			if (tries > 0)
 			{
 				BOB = new Vector3(BOB.x, BOB.y, -2);
-				int bt = Random.Range(0, IslandGenerator.instance.IslandTile[9].Prefab.Count);
+				int light_index = Random.Range(0, IslandGenerator.instance.IslandTile[9].Prefab.Count);
                 
-				GameObject NEWOB2 = Instantiate(IslandGenerator.instance.IslandTile[9].Prefab[bt]) as GameObject;
+				GameObject NEWOB2 = Instantiate(IslandGenerator.instance.IslandTile[9].Prefab[light_index]) as GameObject;
 				NEWOB2.transform.parent = transform;
 				NEWOB2.transform.rotation = Quaternion.identity;
 				NEWOB2.transform.localRotation = Quaternion.identity;
